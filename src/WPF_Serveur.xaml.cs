@@ -50,7 +50,7 @@ namespace TorviVio
         {
             //charger une dll intégrée en ressource.
             byte[] assemblyData = null;
-            string resourceName = "TorviVio.WebAtlancad.dll";
+            string resourceName = "TorviVio.WebZalnevex.dll";
             System.Reflection.Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
             using (Stream stream = asm.GetManifestResourceStream(resourceName))
             {
