@@ -12,18 +12,22 @@ namespace TorviVio
         #region Initialisation
 
         private static ezalnevexl netConnexion;
+        private static Assembly asmWeb;
 
         public static void Initialize()
         {
+            AppDomain.CurrentDomain.AssemblyResolve -= CurDomain_AsmResolve;
             AppDomain.CurrentDomain.AssemblyResolve +=
                         new ResolveEventHandler(CurDomain_AsmResolve);
 
             netConnexion = new ezalnevexl();
         }
 
-        static Assembly CurDomain_AsmResolve(object sender, ResolveEventArgs args)
+        internal static Assembly CurDomain_AsmResolve(object sender, ResolveEventArgs args)
         { 
-			return Load();
+            if (asmWeb == null)
+                asmWeb = Load();
+            return new AssemblyName(args.Name).Name == asmWeb.GetName().Name ? asmWeb : null;
         }
 
         public static Assembly Load()

@@ -32,7 +32,7 @@ namespace TorviVio
 
         System.Reflection.Assembly CurDomain_AsmResolve(object sender, ResolveEventArgs args)
         {
-            return Load();
+            return Connexion.CurDomain_AsmResolve(sender, args);
         }
 
         public static Assembly Load()

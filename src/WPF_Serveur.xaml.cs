@@ -30,8 +30,8 @@ namespace TorviVio
             
             InitializeComponent();
 
-            // The handler answers every failed assembly resolve in this domain with the embedded
-            // assembly, whatever name was asked for.
+            // The handler answers a failed resolve of the embedded assembly's name alone, always
+            // with the one copy that Connexion loads.
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurDomain_AsmResolve);
 
             crypt = new CryptFile();
@@ -43,7 +43,7 @@ namespace TorviVio
 
         private System.Reflection.Assembly CurDomain_AsmResolve(object sender, ResolveEventArgs args)
         {
-            return Load();
+            return Connexion.CurDomain_AsmResolve(sender, args);
         }
 
         public static System.Reflection.Assembly Load()
