@@ -70,14 +70,14 @@ namespace TorviVio
                 if (Prod_token == "False")
                     return null;
 
-                tSTCOL_Produit OPerf = netConnexion.LireProduitl(Prod_token, 1);
-                string sttr = OPerf.Titre;
+                tSTCOL_Produit produit = netConnexion.LireProduitl(Prod_token, 1);
+                string nomProd = produit.Titre;
 
 
                 int iJetons = netConnexion.Recup_NbreJetonsDispo(strCle, strCodeClient);
                 
-                Tuple<string, int> Prod = new Tuple<string, int>(sttr, iJetons);
-                return Prod;
+                Tuple<string, int> tplProd = new Tuple<string, int>(nomProd, iJetons);
+                return tplProd;
             }
             catch (Exception)
             {
@@ -101,8 +101,8 @@ namespace TorviVio
                 {
                     string Prod_token = netConnexion.Verif_Cle(lic.Cleactivation, strCodeClient);
 
-                    tSTCOL_Produit OPerf = netConnexion.LireProduitl(Prod_token, 1);
-                    string nomProd = OPerf.Titre;
+                    tSTCOL_Produit produit = netConnexion.LireProduitl(Prod_token, 1);
+                    string nomProd = produit.Titre;
 
                     if (String.IsNullOrEmpty(nomProd) || String.IsNullOrWhiteSpace(nomProd))
                     {
@@ -135,8 +135,8 @@ namespace TorviVio
                 if (Prod_token == "False")
                     return 0;
 
-                tSTCOL_Produit OPerf = netConnexion.LireProduitl(Prod_token, 1);
-                string sttr = OPerf.Titre;
+                tSTCOL_Produit produit = netConnexion.LireProduitl(Prod_token, 1);
+                string nomProd = produit.Titre;
 
 
                 int iJetons = netConnexion.Recup_NbreJetonsDispo(strCle, strCodeClient);

@@ -124,7 +124,7 @@ namespace TorviVio
         private string m_Nom = string.Empty;
         private string m_JAchete = string.Empty;
 
-        private Prod temp_Task = null;
+        private Prod temp_Prod = null;
         private bool m_Editing = false;
 
         public Prod(string Name, int iAchat)
@@ -179,7 +179,7 @@ namespace TorviVio
         {
             if (!m_Editing)
             {
-                temp_Task = this.MemberwiseClone() as Prod;
+                temp_Prod = this.MemberwiseClone() as Prod;
                 m_Editing = true;
             }
         }
@@ -188,8 +188,8 @@ namespace TorviVio
         {
             if (m_Editing)
             {
-                this.Nom = temp_Task.Nom;
-                this.JAchete = temp_Task.JAchete;
+                this.Nom = temp_Prod.Nom;
+                this.JAchete = temp_Prod.JAchete;
                 m_Editing = false;
             }
         }
@@ -198,7 +198,7 @@ namespace TorviVio
         {
             if (m_Editing)
             {
-                temp_Task = null;
+                temp_Prod = null;
                 m_Editing = false;
             }
         }

@@ -202,13 +202,13 @@ namespace TorviVio
         private bool ProductExist(XDocument doc, string strName)
         {
             int iResult = 0;
-            IEnumerable<XElement> myList2;
+            IEnumerable<XElement> lstNom;
             try
             {
                 // Controle si pas déja le même produit sous le même numero d'enregistrement.
-                myList2 = doc.Descendants("Nom").
+                lstNom = doc.Descendants("Nom").
                 Where(el => el.Value == strName);
-                iResult = myList2.Count();
+                iResult = lstNom.Count();
             }
             catch (Exception) { }
             return iResult > 0 ? true : false;
@@ -232,12 +232,12 @@ namespace TorviVio
             if (ProductExist(doc, strProductName))
             {
                 XElement eltContenu = doc.Element("Contenu");
-                XElement eltProduit = eltContenu.Element("Produits");
-                IEnumerable<XElement> myList2 = doc.Descendants("Nom").
+                XElement eltProduits = eltContenu.Element("Produits");
+                IEnumerable<XElement> lstProduit = doc.Descendants("Nom").
                     Where(el => el.Value == strProductName).Select(el => el.Parent);
                 // ProductExist has just found this name, so First does not throw; only the first
                 // product with the name is removed.
-                myList2.First().Remove();
+                lstProduit.First().Remove();
 
                 // A server failure is ignored here, so the product is still removed from the local
                 // file below.
@@ -280,7 +280,7 @@ namespace TorviVio
 
                 // création des éléments pour l'ajout
                 XElement eltContenu = doc.Element("Contenu");
-                XElement eltProduit = eltContenu.Element("Produits");
+                XElement eltProduits = eltContenu.Element("Produits");
 
                 // Elt Nom
                 XElement eltNom = new XElement("Nom");
@@ -300,7 +300,7 @@ namespace TorviVio
                 eltJtDispo.Value = iJetonAchete.ToString();
 
                 // Ajout des éléments enfants pour l'XElement Produit
-                eltProduit.Add(new XElement("Produit", eltNom, eltCle, eltJtAchat, eltJtDispo));
+                eltProduits.Add(new XElement("Produit", eltNom, eltCle, eltJtAchat, eltJtDispo));
 
                 using (StreamWriter writer = new StreamWriter(strPath))
                 {
@@ -330,8 +330,8 @@ namespace TorviVio
             if (ProductExist(doc, strNameProduct))
             {
 
-                IEnumerable<XElement> myList2 = doc.Descendants("Nom").Where(el => el.Value == strNameProduct).Select(el => el.Parent);
-                XElement el = myList2.First();
+                IEnumerable<XElement> lstProduit = doc.Descendants("Nom").Where(el => el.Value == strNameProduct).Select(el => el.Parent);
+                XElement el = lstProduit.First();
 
                 // Maj JetAchat
                 XElement eltJAchat = el.Descendants("JetonAchete").First();
@@ -601,7 +601,7 @@ namespace TorviVio
         private string m_JAchete = string.Empty;
         private string m_JUtilise = string.Empty;
         private string m_JDispo = string.Empty;
-        private Produit temp_Task = null;
+        private Produit temp_Produit = null;
         private bool m_Editing = false;
 
         public Produit(string Name, string key, int iAchat, int iUse, int iDispo)
@@ -733,7 +733,7 @@ namespace TorviVio
             if (!this.m_Editing)
             {
                 // A shallow copy is enough as a snapshot, since every field is a string.
-                this.temp_Task = this.MemberwiseClone() as Produit;
+                this.temp_Produit = this.MemberwiseClone() as Produit;
                 this.m_Editing = true;
             }
         }
@@ -745,11 +745,11 @@ namespace TorviVio
             {
                 // Restoring through the setters raises change notifications for the reverted
                 // values.
-                this.Nom = this.temp_Task.Nom;
-                this.Cle = this.temp_Task.Cle;
-                this.JAchete = this.temp_Task.JAchete;
-                this.JUtilise = this.temp_Task.JUtilise;
-                this.JDispo = this.temp_Task.JDispo;
+                this.Nom = this.temp_Produit.Nom;
+                this.Cle = this.temp_Produit.Cle;
+                this.JAchete = this.temp_Produit.JAchete;
+                this.JUtilise = this.temp_Produit.JUtilise;
+                this.JDispo = this.temp_Produit.JDispo;
                 this.m_Editing = false;
             }
         }
@@ -760,7 +760,7 @@ namespace TorviVio
             if (this.m_Editing == true)
             {
                 // Ending an edit keeps the current values and drops the snapshot.
-                this.temp_Task = null;
+                this.temp_Produit = null;
                 this.m_Editing = false;
             }
         }        
