@@ -104,7 +104,7 @@ namespace TorviVio
                     tSTCOL_Produit produit = netConnexion.LireProduitl(Prod_token, 1);
                     string nomProd = produit.Titre;
 
-                    if (String.IsNullOrEmpty(nomProd) || String.IsNullOrWhiteSpace(nomProd))
+                    if (String.IsNullOrWhiteSpace(nomProd))
                     {
                         continue;
                     }

@@ -25,9 +25,8 @@ namespace TorviVio
                 thread_NewAttente.SetApartmentState(ApartmentState.STA);
                 thread_NewAttente.Start();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string str = ex.Message;
             }
 
         }
@@ -41,9 +40,8 @@ namespace TorviVio
                     Thread.Sleep(500);
                     thread_NewAttente.Abort();
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    string str = ex.Message;
                 }
                 finally
                 {

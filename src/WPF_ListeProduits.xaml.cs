@@ -39,9 +39,8 @@ namespace TorviVio
                 Connexion.Initialize();
                 liste.AddRange(Connexion.GetProduits(strCodeClient));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                String Str = ex.Message;
             }
 
             lstprod = new ObservableCollection<Prod>();

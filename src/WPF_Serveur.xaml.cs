@@ -157,7 +157,7 @@ namespace TorviVio
 
 
 
-            List<XElement> myList = doc.Descendants("Produit").Select(el => el).ToList();
+            List<XElement> myList = doc.Descendants("Produit").ToList();
             // A new collection replaces the one bound in the constructor, so the grid is rebound
             // below.
             lstProducts = new ObservableCollection<Produit>();
@@ -211,7 +211,7 @@ namespace TorviVio
                 iResult = lstNom.Count();
             }
             catch (Exception) { }
-            return iResult > 0 ? true : false;
+            return iResult > 0;
         }
 
         /// <summary>
@@ -372,7 +372,6 @@ namespace TorviVio
 
 
             doc.Add(new XElement("Contenu", eltinfo, eltProd));
-            string txtText = doc.ToString();
             // Create the file.
             using (System.IO.FileStream fs = System.IO.File.Create(path))
             {
@@ -447,7 +446,6 @@ namespace TorviVio
                             lstTemp.Add(p);
                     }
 
-                    lstProducts = new ObservableCollection<Produit>();
                     lstProducts = lstTemp;
                     dataGrid.ItemsSource = null;
                     dataGrid.ItemsSource = lstProducts;
@@ -465,7 +463,7 @@ namespace TorviVio
 
         private void btn_CopyCell_Click(object sender, RoutedEventArgs e)
         {
-            System.Collections.Generic.IList<DataGridCellInfo> selectedCells = dataGrid.SelectedCells;
+            IList<DataGridCellInfo> selectedCells = dataGrid.SelectedCells;
             // The grid allows a single selected cell, so anything other than one cell does
             // nothing.
             if (selectedCells.Count == 1)
@@ -566,7 +564,6 @@ namespace TorviVio
                     }
                 }
                 // Mise à jour du datagrid
-                lstProducts = new ObservableCollection<Produit>();
                 lstProducts = lstMAJ;
                 dataGrid.ItemsSource = null;
                 dataGrid.ItemsSource = lstProducts;
